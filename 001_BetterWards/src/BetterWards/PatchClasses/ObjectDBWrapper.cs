@@ -1,0 +1,27 @@
+using HarmonyLib;
+using UnityEngine;
+
+namespace BetterWards.PatchClasses
+{
+    [HarmonyPatch]
+    public static class ObjectDBWrapper
+    {
+        /// <summary>
+        /// Linear search over all ObjectDB items by shared item name; returns the first match or
+        /// null when none match.
+        /// </summary>
+        public static ItemDrop GetItem(string name)
+        {
+            foreach (GameObject GameObject in ObjectDB.instance.m_items)
+            {
+                ItemDrop IDrop = GameObject.GetComponent<ItemDrop>();
+                // Assumes every registered item has an ItemDrop component.
+                if (IDrop.m_itemData.m_shared.m_name == name)
+                {
+                    return IDrop;
+                }
+            }
+            return null;
+        }
+    }
+}

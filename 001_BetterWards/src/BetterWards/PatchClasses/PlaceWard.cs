@@ -1,0 +1,79 @@
+using HarmonyLib;
+using UnityEngine;
+
+namespace BetterWards.PatchClasses
+{
+    [HarmonyPatch]
+    public class PlaceWard
+    {
+        [HarmonyPatch(typeof(Player), "GetPiece")]
+        [HarmonyPostfix]
+        static void GetPiece(ref Player __instance, ref Piece __result)
+        {
+            Debug.LogError("GetPiece called");
+            if (ZoneManager.WARD_PIECE.Equals(__result.name))
+            {
+                __result = ZoneManager.WARD_PIECE.GetComponent<Piece>();
+            }
+            Debug.LogWarning($"GetPiece changed to <color=yellow>{__result.name}</color>");
+        }
+
+        [HarmonyPostfix]
+        [HarmonyPatch(typeof(Player), "GetSelectedPiece")]
+        static void GetSPiece(ref Player __instance, ref Piece __result)
+        {
+            Debug.LogError("GetSelectedPiece called");
+            if (ZoneManager.WARD_PIECE.Equals(__result.name))
+            {
+                __result = ZoneManager.WARD_PIECE.GetComponent<Piece>();
+            }
+            Debug.LogWarning($"GetSelectedPiece changed to <color=yellow>{__result.name}</color>");
+        }
+
+        public PlaceWard()
+        {
+        }
+
+        [HarmonyPatch(typeof(Piece), "Awake")]
+        public static class OverwritePieceResourcesOnAwake
+        {
+            /// <summary>
+            /// Only logs the piece name; no resources are changed.
+            /// </summary>
+            private static void Postfix(ref Piece __instance)
+            {
+                Debug.LogWarning(__instance.name);
+                Debug.LogWarning($"Awake: Overwrite Piecetable for {__instance.name}");
+            }
+        }
+
+        [HarmonyPatch]
+        public static class RPC_WardCount
+        {
+            [HarmonyPatch(typeof(ZNet), "RPC_CharacterID")]
+            [HarmonyPrefix]
+            static void Prefix(ref ZNet __instance)
+            {
+                long peersChraracterID = Game.instance.m_playerProfile.m_playerID;
+                int playerWards = 0;
+                // Prefab and key hashes use the game's stable hash so they match values stored in
+                // ZDOs across sessions.
+                int number = "piece_ward".GetStableHashCode();
+                int tempString = "wardedAreaSetting".GetStableHashCode();
+                foreach (ZDO m_Zdo in ZDOMan.instance.m_objectsByID.Values)
+                {
+                    if (m_Zdo.m_prefab != number)
+                    {
+                        continue;
+                    }
+                    if (m_Zdo.GetLong(tempString, 0L) != peersChraracterID)
+                    {
+                        continue;
+                    }
+                    playerWards++;
+                }
+                Debug.LogWarning("Wards Found of Player: " + playerWards);
+            }
+        }
+    }
+}

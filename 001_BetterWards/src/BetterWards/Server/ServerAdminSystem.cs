@@ -1,0 +1,53 @@
+using HarmonyLib;
+using UnityEngine;
+
+namespace BetterWards.Server
+{
+    [HarmonyPatch]
+    public class ServerAdminSystem
+    {
+        /// <summary>
+        /// A sender that resolves to a known peer gets the admin sync event with an empty package;
+        /// any other sender gets the regular sync event carrying the mod name.
+        /// </summary>
+        public static void RPC_RequestSync(long sender, ZPackage pkg)
+        {
+            if (ZNet.instance.GetPeer(sender) != null)
+            {
+                ZPackage zPackage = new ZPackage();
+                string debugTime = BetterWards.ConfigSync.Config.m_debugTime;
+                zPackage.Write(debugTime);
+                ZPackage _zPackage = new ZPackage();
+                string debugEnv = BetterWards.ConfigSync.Config.m_debugEnv;
+                _zPackage.Write(debugEnv);
+                Debug.LogError("BetterWards: A client with different debug environment variables tried to connect to the server. For a correct sync all debug env variables need to match!");
+                // The packages built above are never sent; the admin reply always carries a fresh
+                // empty package.
+                ZRoutedRpc.instance.InvokeRoutedRPC(sender, BetterWards.ConfigSync.RPC_EventAdminSync, new object[]
+                {
+                    new ZPackage()
+                });
+                return;
+            }
+            ZPackage zPackage2 = new ZPackage();
+            zPackage2.Write("BetterWards");
+            ZRoutedRpc.instance.InvokeRoutedRPC(sender, BetterWards.ConfigSync.RPC_EventSync, new object[]
+            {
+                zPackage2
+            });
+        }
+        public static void RPC_EventAdminSync(long sender, ZPackage pkg)
+        {
+        }
+        /// <summary>
+        /// Applies whatever ward sync data arrives in the package to the local config.
+        /// </summary>
+        public static void RPC_EventSync(long sender, ZPackage pkg)
+        {
+            BetterWards.ConfigSync.Config.UnpackWardSyncData(pkg);
+        }
+        public ServerAdminSystem()
+        {
+        }
+    }
+}

@@ -1,0 +1,4 @@
+internal sealed class FSF
+{
+    internal static FSF NSU;
+}

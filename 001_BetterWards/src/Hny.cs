@@ -1,0 +1,4 @@
+internal sealed class Hny
+{
+    internal static Hny ynj;
+}

@@ -1,0 +1,4 @@
+internal sealed class JSR
+{
+    internal static JSR rSM;
+}

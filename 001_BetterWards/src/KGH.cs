@@ -1,0 +1,4 @@
+internal sealed class KGH
+{
+    internal static KGH wGP;
+}

@@ -1,0 +1,4 @@
+internal sealed class KGL
+{
+    internal static KGL JGl;
+}

@@ -1,0 +1,4 @@
+internal sealed class MG3
+{
+    internal static MG3 nGe;
+}

@@ -1,0 +1,10 @@
+internal sealed class MGA
+{
+    /// <summary>
+    /// Static field of the class's own type. It is passed to MGA.yG when the prefix checks the
+    /// local player.
+    /// </summary>
+    internal static MGA cGp;
+
+    internal static MGA Dng;
+}

@@ -1,0 +1,4 @@
+internal sealed class MGc
+{
+    internal static MGc IG8;
+}

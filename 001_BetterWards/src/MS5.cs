@@ -1,0 +1,4 @@
+internal sealed class MS5
+{
+    internal static MS5 ASW;
+}

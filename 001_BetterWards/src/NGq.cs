@@ -1,0 +1,4 @@
+internal sealed class NGq
+{
+    internal static NGq xGa;
+}

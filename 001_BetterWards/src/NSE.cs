@@ -1,0 +1,4 @@
+internal sealed class NSE
+{
+    internal static NSE JS1;
+}

@@ -1,0 +1,4 @@
+internal sealed class NSx
+{
+    internal static NSx USH;
+}

@@ -1,0 +1,4 @@
+internal sealed class OS8
+{
+    internal static OS8 LSX;
+}

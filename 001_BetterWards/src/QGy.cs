@@ -1,0 +1,4 @@
+internal sealed class QGy
+{
+    internal static QGy FGj;
+}

@@ -1,0 +1,4 @@
+internal sealed class Qnt
+{
+    internal static Qnt GnD;
+}

@@ -1,0 +1,4 @@
+internal sealed class RSB
+{
+    internal static RSB lSm;
+}

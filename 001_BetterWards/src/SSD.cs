@@ -1,0 +1,4 @@
+internal sealed class SSD
+{
+    internal static SSD fSI;
+}

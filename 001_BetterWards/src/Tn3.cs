@@ -1,0 +1,4 @@
+internal sealed class Tn3
+{
+    internal static Tn3 gne;
+}

@@ -1,0 +1,4 @@
+internal sealed class UGT
+{
+    internal static UGT AGQ;
+}

@@ -1,0 +1,4 @@
+internal sealed class USv
+{
+    internal static USv XSi;
+}

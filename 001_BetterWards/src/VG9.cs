@@ -1,0 +1,4 @@
+internal sealed class VG9
+{
+    internal static VG9 RGk;
+}

@@ -1,0 +1,4 @@
+internal sealed class XS7
+{
+    internal static XS7 eSw;
+}

@@ -1,0 +1,4 @@
+internal sealed class Ynw
+{
+    internal static Ynw Knv;
+}

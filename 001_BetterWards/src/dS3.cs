@@ -1,0 +1,4 @@
+internal sealed class dS3
+{
+    internal static dS3 OSe;
+}

@@ -1,0 +1,4 @@
+internal sealed class dST
+{
+    internal static dST ESQ;
+}

@@ -1,0 +1,4 @@
+internal sealed class eGX
+{
+    internal static eGX KGV;
+}

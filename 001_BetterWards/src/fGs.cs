@@ -1,0 +1,4 @@
+internal sealed class fGs
+{
+    internal static fGs kGJ;
+}

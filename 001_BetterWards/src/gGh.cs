@@ -1,0 +1,4 @@
+internal sealed class gGh
+{
+    internal static gGh bGf;
+}

@@ -1,0 +1,4 @@
+internal sealed class gSJ
+{
+    internal static gSJ SSZ;
+}

@@ -1,0 +1,4 @@
+internal sealed class iG7
+{
+    internal static iG7 UGw;
+}

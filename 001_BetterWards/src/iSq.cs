@@ -1,0 +1,4 @@
+internal sealed class iSq
+{
+    internal static iSq JSa;
+}

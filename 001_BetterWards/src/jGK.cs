@@ -1,0 +1,8 @@
+internal sealed class jGK
+{
+    /// <summary>
+    /// Static field of the class's own type. It is the last argument of the first check in the
+    /// terrain prefix.
+    /// </summary>
+    internal static jGK TGb;
+}

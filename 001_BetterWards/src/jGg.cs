@@ -1,0 +1,4 @@
+internal sealed class jGg
+{
+    internal static jGg EGt;
+}

@@ -1,0 +1,4 @@
+internal sealed class kS9
+{
+    internal static kS9 PSk;
+}

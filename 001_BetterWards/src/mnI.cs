@@ -1,0 +1,4 @@
+internal sealed class mnI
+{
+    internal static mnI fn7;
+}

@@ -1,0 +1,4 @@
+internal sealed class nnW
+{
+    internal static nnW cnK;
+}

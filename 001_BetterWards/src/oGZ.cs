@@ -1,0 +1,4 @@
+internal sealed class oGZ
+{
+    internal static oGZ SGB;
+}

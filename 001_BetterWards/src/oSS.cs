@@ -1,0 +1,4 @@
+internal sealed class oSS
+{
+    internal static oSS uSn;
+}

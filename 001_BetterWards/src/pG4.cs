@@ -1,0 +1,4 @@
+internal sealed class pG4
+{
+    internal static pG4 PGr;
+}

@@ -1,0 +1,4 @@
+internal sealed class rGv
+{
+    internal static rGv oGi;
+}

@@ -1,0 +1,4 @@
+internal sealed class rnV
+{
+    internal static rnV xn6;
+}

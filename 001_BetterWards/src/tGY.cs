@@ -1,0 +1,4 @@
+internal sealed class tGY
+{
+    internal static tGY VGz;
+}

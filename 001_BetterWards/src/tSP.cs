@@ -1,0 +1,4 @@
+internal sealed class tSP
+{
+    internal static tSP xSY;
+}

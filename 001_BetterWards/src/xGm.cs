@@ -1,0 +1,4 @@
+internal sealed class xGm
+{
+    internal static xGm aGE;
+}

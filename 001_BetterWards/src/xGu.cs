@@ -1,0 +1,4 @@
+internal sealed class xGu
+{
+    internal static xGu XGd;
+}

@@ -1,0 +1,4 @@
+internal sealed class xSV
+{
+    internal static xSV oS6;
+}

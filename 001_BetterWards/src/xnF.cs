@@ -1,0 +1,4 @@
+internal sealed class xnF
+{
+    internal static xnF lnU;
+}

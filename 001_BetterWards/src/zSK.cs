@@ -1,0 +1,4 @@
+internal sealed class zSK
+{
+    internal static zSK rSb;
+}
