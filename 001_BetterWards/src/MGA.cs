@@ -7,4 +7,9 @@ internal sealed class MGA
     internal static MGA cGp;
 
     internal static MGA Dng;
+
+    internal static UnityEngine.Transform yG(Player player, MGA self)
+    {
+        return player.transform;
+    }
 }

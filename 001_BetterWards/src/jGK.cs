@@ -5,4 +5,9 @@ internal sealed class jGK
     /// terrain prefix.
     /// </summary>
     internal static jGK TGb;
+
+    internal static bool yG(UnityEngine.Vector3 position, bool flash, jGK self)
+    {
+        return PrivateArea.CheckInPrivateArea(position, flash);
+    }
 }

@@ -5,4 +5,9 @@ internal sealed class oG5
     /// prefix.
     /// </summary>
     internal static oG5 cGW;
+
+    internal static UnityEngine.Vector3 yG(UnityEngine.Transform transform, oG5 self)
+    {
+        return transform.position;
+    }
 }

@@ -5,4 +5,16 @@ internal sealed class zGF
     /// terrain prefix.
     /// </summary>
     internal static zGF NGU;
+
+    internal static bool yG(long playerID, UnityEngine.Vector3 position, float radius, bool flash, zGF self)
+    {
+        foreach (PrivateArea area in PrivateArea.m_allAreas)
+        {
+            if (area.IsEnabled() && area.IsInside(position, radius) && area.IsPermitted(playerID))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 }

@@ -123,7 +123,7 @@ namespace MountUp
 
         private void OnDestroy()
         {
-            harmony.UnpatchSelf();
+            harmony.UnpatchAll(harmony.Id);
             isMounted = false;
             isPassenger = false;
             mount = null;

@@ -1,6 +1,5 @@
 using BepInEx;
 using static Player;
-using BetterWards.ConfigSync;
 using HarmonyLib;
 using UnityEngine;
 

@@ -7,6 +7,22 @@ namespace BetterWards.Server
     public class ServerAdminSystem
     {
         /// <summary>
+        /// Registers the sync handlers when the game starts; a client then asks the server once.
+        /// </summary>
+        [HarmonyPostfix]
+        [HarmonyPatch(typeof(Game), "Start")]
+        static void RegisterRPCs()
+        {
+            ZRoutedRpc.instance.Register<ZPackage>(BetterWards.ConfigSync.RPC_RequestSync, RPC_RequestSync);
+            ZRoutedRpc.instance.Register<ZPackage>(BetterWards.ConfigSync.RPC_EventAdminSync, RPC_EventAdminSync);
+            ZRoutedRpc.instance.Register<ZPackage>(BetterWards.ConfigSync.RPC_EventSync, RPC_EventSync);
+            if (!ZNet.instance.IsServer())
+            {
+                ZRoutedRpc.instance.InvokeRoutedRPC(BetterWards.ConfigSync.RPC_RequestSync, new object[] { new ZPackage() });
+            }
+        }
+
+        /// <summary>
         /// A sender that resolves to a known peer gets the admin sync event with an empty package;
         /// any other sender gets the regular sync event carrying the mod name.
         /// </summary>
