@@ -96,6 +96,17 @@ public static class Host
         return area;
     }
 
+    // Ward objects as the world saved them, one for each owner's player id.
+    public static void SavedWards(params long[] owners)
+    {
+        foreach (long owner in owners)
+        {
+            ZDO saved = ZDOMan.instance.CreateNewZDO();
+            saved.m_prefab = "piece_ward".GetStableHashCode();
+            saved.Set("wardedAreaSetting", owner);
+        }
+    }
+
     // One frame of the player's input, a moment after the last.
     public static void Controls(Player player, Vector3 movedir, bool run = false, bool jump = false)
     {

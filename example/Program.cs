@@ -87,12 +87,7 @@ public static class Program
         Vector3 inside = new Vector3(100f, 0f, 100f);
         Vector3 outside = new Vector3(50f, 0f, 50f);
         Host.Ward(inside, 10f, 2002);
-        foreach (long owner in new long[] { rider.GetPlayerID(), rider.GetPlayerID(), 2002 })
-        {
-            ZDO saved = ZDOMan.instance.CreateNewZDO();
-            saved.m_prefab = "piece_ward".GetStableHashCode();
-            saved.Set("wardedAreaSetting", owner);
-        }
+        Host.SavedWards(rider.GetPlayerID(), rider.GetPlayerID(), 2002);
 
         Piece workbench = new GameObject("piece_workbench").AddComponent<Piece>();
         workbench.m_name = "$piece_workbench";

@@ -96,12 +96,7 @@ public class BetterWardsTests : World
         Assert.Contains("Awake: Overwrite Piecetable for piece_bed", log);
         Assert.Contains("GetSelectedPiece changed to <color=yellow>piece_bed</color>", log);
 
-        foreach (long owner in new long[] { 1001, 1001, 2002 })
-        {
-            ZDO saved = ZDOMan.instance.CreateNewZDO();
-            saved.m_prefab = "piece_ward".GetStableHashCode();
-            saved.Set("wardedAreaSetting", owner);
-        }
+        Host.SavedWards(1001, 1001, 2002);
         ZNet.instance.RPC_CharacterID(Host.LocalPeer, rider.GetZDOID());
         Assert.Contains("Wards Found of Player: 2", TakeLog());
     }
