@@ -61,11 +61,13 @@ public class BetterWardsTests : World
         Assert.Equal("Wood x10", Costs(workbench.m_resources));
         BetterWardsPlugin.wardCostIncreaseEnabled.Value = true;
         rider.GetPiece();
-        Assert.Equal("Resin x25", Costs(workbench.m_resources));
+        Assert.Equal("Resin x25, Wood x30", Costs(workbench.m_resources));
+        rider.GetPiece();
+        Assert.Equal("Resin x25, Wood x30", Costs(workbench.m_resources));
     }
 
     [Fact]
-    public void UpdateReqs_EditsRemovesAndAdds_AnUnknownItemEndsThePass_NoRequirementsLeaveTheCosts()
+    public void UpdateReqs_EditsRemovesAndAdds_AnUnknownItemIsSkipped_NoRequirementsLeaveTheCosts()
     {
         Host.Item("Stone");
         Piece.Requirement[] reqs = UpdateReqs.Update(new[] { Req("Wood", 10), Req("Stone", 5) }, new[]
@@ -76,7 +78,7 @@ public class BetterWardsTests : World
             new CostConfig.OverrideReq { Name = "UnknownItem", Amount = 1 },
             new CostConfig.OverrideReq { Name = "LeatherScraps", Amount = 4 },
         });
-        Assert.Equal("Wood x3, Resin x2", Costs(reqs));
+        Assert.Equal("Wood x3, Resin x2, LeatherScraps x4", Costs(reqs));
 
         Piece forge = new GameObject("forge").AddComponent<Piece>();
         forge.m_name = "$piece_forge";

@@ -109,12 +109,12 @@ namespace BetterWards.PatchClasses
                 GameObject itemPrefab = ObjectDB.instance.GetItemPrefab(overrideReq.Name);
                 ItemDrop itemDrop = itemPrefab == null ? null : itemPrefab.GetComponent<ItemDrop>();
 
-                // The first name with no ItemDrop ends the pass. Entries after it are not added,
-                // though the edits already made are kept.
+                // A name with no ItemDrop is logged and skipped; the entries after it are still
+                // handled.
                 if (itemDrop == null)
                 {
                     Debug.LogError($"Unable to find an {nameof(ItemDrop)} - nameContains:[{overrideReq.Name}]");
-                    return returnValue.ToArray();
+                    continue;
                 }
 
                 if (foundReqs.Contains(overrideReq))
