@@ -70,15 +70,17 @@ public class BetterWardsTests : World
     public void UpdateReqs_EditsRemovesAndAdds_AnUnknownItemIsSkipped_NoRequirementsLeaveTheCosts()
     {
         Host.Item("Stone");
+        Item("Wood").m_itemData.m_shared.m_name = "$item_wood";
         Piece.Requirement[] reqs = UpdateReqs.Update(new[] { Req("Wood", 10), Req("Stone", 5) }, new[]
         {
-            new CostConfig.OverrideReq { Name = "Wood", Amount = 3 },
+            new CostConfig.OverrideReq { Name = "$item_wood", Amount = 3 },
             new CostConfig.OverrideReq { Name = "Stone", Remove = true },
             new CostConfig.OverrideReq { Name = "Resin", Amount = 2 },
             new CostConfig.OverrideReq { Name = "UnknownItem", Amount = 1 },
             new CostConfig.OverrideReq { Name = "LeatherScraps", Amount = 4 },
         });
         Assert.Equal("Wood x3, Resin x2, LeatherScraps x4", Costs(reqs));
+        Assert.DoesNotContain("[$item_wood]", TakeLog());
 
         Piece forge = new GameObject("forge").AddComponent<Piece>();
         forge.m_name = "$piece_forge";
@@ -97,6 +99,10 @@ public class BetterWardsTests : World
         string log = TakeLog();
         Assert.Contains("Awake: Overwrite Piecetable for piece_bed", log);
         Assert.Contains("GetSelectedPiece changed to <color=yellow>piece_bed</color>", log);
+        rider.m_selectedPiece = new GameObject("piece_ward").AddComponent<Piece>();
+        Assert.Same(ZoneManager.WARD_PIECE.GetComponent<Piece>(), rider.GetSelectedPiece());
+        rider.m_selectedPiece = null;
+        Assert.Null(rider.GetSelectedPiece());
 
         Host.SavedWards(1001, 1001, 2002);
         ZNet.instance.RPC_CharacterID(Host.LocalPeer, rider.GetZDOID());

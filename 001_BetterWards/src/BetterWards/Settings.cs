@@ -13,7 +13,7 @@ namespace BetterWards
         /// </summary>
         public static bool isNewVersionAvailable()
         {
-            WebClient webClient = new WebClient();
+            using WebClient webClient = new WebClient();
             webClient.Headers.Add("User-Agent: BetterWards");
             try
             {

@@ -20,9 +20,9 @@ namespace BetterWards.ConfigSync
         {
             get
             {
-                // For server-authoritative entries under this condition, the received server value
-                // wins; until one arrives, the local value is returned.
-                if (ServerAuthoritative && !BetterWardsPlugin.ClientConfigs.Enforce)
+                // When the server enforces its configs, a server-authoritative entry returns the
+                // received server value; until one arrives, the local value is returned.
+                if (ServerAuthoritative && BetterWardsPlugin.ClientConfigs.Enforce)
                 {
                     if (_serverValue != null) return ServerValue;
                     if (!_didError)

@@ -11,7 +11,11 @@ namespace BetterWards.PatchClasses
         static void GetPiece(ref Player __instance, ref Piece __result)
         {
             Debug.LogError("GetPiece called");
-            if (ZoneManager.WARD_PIECE.Equals(__result.name))
+            if (__result == null)
+            {
+                return;
+            }
+            if (ZoneManager.WARD_PIECE.name.Equals(__result.name))
             {
                 __result = ZoneManager.WARD_PIECE.GetComponent<Piece>();
             }
@@ -23,7 +27,11 @@ namespace BetterWards.PatchClasses
         static void GetSPiece(ref Player __instance, ref Piece __result)
         {
             Debug.LogError("GetSelectedPiece called");
-            if (ZoneManager.WARD_PIECE.Equals(__result.name))
+            if (__result == null)
+            {
+                return;
+            }
+            if (ZoneManager.WARD_PIECE.name.Equals(__result.name))
             {
                 __result = ZoneManager.WARD_PIECE.GetComponent<Piece>();
             }

@@ -102,10 +102,16 @@ namespace BetterWards.PatchClasses
             if (overrideReqs.Length == foundReqs.Count)
                 return returnValue.ToArray();
 
-            // Every entry is looked up here, including found and Remove entries. Prefab lookup is
-            // by ObjectDB prefab name, not the shared name used for matching above.
+            // Only entries still to be added are looked up here. Prefab lookup is by ObjectDB
+            // prefab name, not the shared name used for matching above.
             foreach(var overrideReq in overrideReqs)
             {
+                if (foundReqs.Contains(overrideReq))
+                    continue;
+
+                if (overrideReq.Remove)
+                    continue;
+
                 GameObject itemPrefab = ObjectDB.instance.GetItemPrefab(overrideReq.Name);
                 ItemDrop itemDrop = itemPrefab == null ? null : itemPrefab.GetComponent<ItemDrop>();
 
@@ -116,12 +122,6 @@ namespace BetterWards.PatchClasses
                     Debug.LogError($"Unable to find an {nameof(ItemDrop)} - nameContains:[{overrideReq.Name}]");
                     continue;
                 }
-
-                if (foundReqs.Contains(overrideReq))
-                    continue;
-
-                if (overrideReq.Remove)
-                    continue;
 
                 // New materials need an explicit Amount. An entry with only Recover or
                 // AmountPerLevel set is not added.
