@@ -59,7 +59,7 @@ public static class Program
         Console.WriteLine($"Out of stamina ({rider.m_stamina}): bar flashed {Hud.instance.m_noStaminaFlashes} time(s), Lox run {lox.m_run}");
 
         Host.Controls(rider, Vector3.zero, jump: true);
-        Console.WriteLine($"Jump: attached {rider.IsAttached()}, Lox AI {lox.GetBaseAI().enabled}, patrol point {lox.GetBaseAI().m_patrolPoint}, collider height {rider.m_collider.height}");
+        Console.WriteLine($"Jump: attached {rider.IsAttached()}, rider {loxZdo.GetZDOID("rider")}, Lox AI {lox.GetBaseAI().enabled}, patrol point {lox.GetBaseAI().m_patrolPoint}, collider height {rider.m_collider.height}");
 
         // The friend's client mounts the Lox; this client sees the rider in the Lox's ZDO.
         friend.AttachStart(lox.GetVisual().transform.Find("MountPoint"), false, false, "attach_chair", Vector3.zero);
@@ -77,7 +77,7 @@ public static class Program
         ZDO wolfZdo = ZDOMan.instance.GetZDO(wolf.GetZDOID());
         Console.WriteLine($"Mount the Wolf: rider {wolfZdo.GetZDOID("rider")}");
         rider.OnDeath();
-        Console.WriteLine($"Death: Wolf rider {wolfZdo.GetZDOID("rider")}, mounted {Mount.isMounted}");
+        Console.WriteLine($"Death: Wolf rider {wolfZdo.GetZDOID("rider")}, mounted {Mount.isMounted}, Wolf AI {wolf.GetBaseAI().enabled}");
         Host.Controls(rider, Vector3.forward);
         Input.heldKeys.Clear();
     }

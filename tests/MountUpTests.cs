@@ -75,6 +75,9 @@ public class MountUpTests : World
         LoadMountUp("[Stamina]\nRunningMountsUseStamina = True\n[CustomMounts]\nEnableCustomMounts = True\nCustomMountCount = 2\n" +
             "[CustomMount 1]\nName = Deer\nMountPoint = 0, 1.1, 0.3\nStaminaModifier = 0.8\n[CustomMount 2]\nName = Troll\nMountPointType = Lox\nMountPoint = 1, 1, 1\n");
         Assert.Equal(loxPoint, Point(Host.NewCreature("Troll", Vector3.zero), "MountPoint").localPosition);
+        Input.heldKeys.Add(KeyCode.LeftShift);
+        rider.Interact(Host.NewCreature("Deer", new Vector3(0f, 0f, 3f), tamed: false).gameObject, false);
+        Assert.False(rider.IsAttached());
         Humanoid deer = MountedOn("Deer");
         Assert.Equal(new Vector3(0f, 1.1f, 0.3f), Point(deer, "MountPoint").localPosition);
         Host.Controls(rider, Vector3.forward, run: true);
@@ -231,6 +234,8 @@ public class MountUpTests : World
         rider.OnDeath();
         Assert.Equal(ZDOID.None, Zdo(wolf).GetZDOID("rider"));
         Assert.False(Mount.isMounted);
+        Assert.True(wolf.GetBaseAI().enabled);
+        Assert.Equal(wolf.transform.position, wolf.GetBaseAI().m_patrolPoint);
 
         Host.Controls(rider, Vector3.forward);
         Humanoid lox = Host.NewCreature("Lox", new Vector3(0f, 0f, 3f));

@@ -342,7 +342,7 @@ namespace MountUp
                 string name = ___m_character.name.Substring(0, ___m_character.name.Length - 7);
                 string hoverName = ___m_character.GetHoverName();
 
-                if (___m_character.IsTamed() && ((name.Equals("Lox") && canMountLox.Value) || (name.Equals("Boar") && canMountBoar.Value) || (name.Equals("Wolf") && canMountWolf.Value)) || (customMountsEnabled.Value && mountNameDict.ContainsKey(name)))
+                if (___m_character.IsTamed() && ((name.Equals("Lox") && canMountLox.Value) || (name.Equals("Boar") && canMountBoar.Value) || (name.Equals("Wolf") && canMountWolf.Value) || (customMountsEnabled.Value && mountNameDict.ContainsKey(name))))
                 {
                     logger.LogInfo(user.GetHoverName() + " wants to interact with " + ___m_character.GetHoverName());
                     if (Input.GetKey(mountModifierKey.Value) && !isMounted && !isPassenger)
@@ -623,6 +623,8 @@ namespace MountUp
                 {
                     if (mount != null)
                     {
+                        ZDO zdo = ZDOMan.instance.GetZDO(mount.GetZDOID());
+                        zdo.Set("rider", ZDOID.None);
                         mount.GetBaseAI().enabled = true;
                         ZRoutedRpc.instance.InvokeRoutedRPC(mount.GetOwner(), "Unmount", new object[]
                         {
@@ -680,6 +682,11 @@ namespace MountUp
                     isMounted = false;
                     ZDO zdo = ZDOMan.instance.GetZDO(mount.GetZDOID());
                     zdo.Set("rider", ZDOID.None);
+                    mount.GetBaseAI().enabled = true;
+                    ZRoutedRpc.instance.InvokeRoutedRPC(mount.GetOwner(), "Unmount", new object[]
+                    {
+                    mount.GetZDOID()
+                    });
                     mount = null;
                 }
                 if (isPassenger)
