@@ -219,10 +219,10 @@ namespace MountUp
                 GameObject gameObject = ZNetScene.instance.FindInstance(characterID);
                 if (gameObject != null)
                 {
-                    Character component = gameObject.GetComponent<Character>();
-                    if (component)
+                    Character character = gameObject.GetComponent<Character>();
+                    if (character)
                     {
-                        component.GetBaseAI().enabled = false;
+                        character.GetBaseAI().enabled = false;
                     }
                 }
             }
@@ -233,32 +233,32 @@ namespace MountUp
                 GameObject gameObject = ZNetScene.instance.FindInstance(characterID);
                 if (gameObject != null)
                 {
-                    Character component = gameObject.GetComponent<Character>();
-                    if (component)
+                    Character character = gameObject.GetComponent<Character>();
+                    if (character)
                     {
-                        component.GetBaseAI().enabled = true;
-                        component.GetBaseAI().SetPatrolPoint();
+                        character.GetBaseAI().enabled = true;
+                        character.GetBaseAI().SetPatrolPoint();
                     }
                 }
             }
             public static void RPC_MountControl(long sender, ZDOID characterID, Vector3 movedir, bool run)
             {
                 GameObject gameObject = ZNetScene.instance.FindInstance(characterID);
-                if (!(gameObject != null))
+                if (gameObject == null)
                 {
                     return;
                 }
-                Character component = gameObject.GetComponent<Character>();
-                if (component)
+                Character character = gameObject.GetComponent<Character>();
+                if (character)
                 {
                     if (movedir != Vector3.zero)
                     {
-                        MoveTowards(component, movedir, run);
+                        MoveTowards(character, movedir, run);
                         return;
                     }
                     else
                     {
-                        StopMoving(component);
+                        StopMoving(character);
                     }
                 }
             }
@@ -270,9 +270,9 @@ namespace MountUp
                 LookTowards(character, dir);
                 if (character.GetBaseAI().m_smoothMovement)
                 {
-                    float num = Vector3.Angle(dir, character.GetVisual().transform.forward);
-                    float num2 = 1f - Mathf.Clamp01(num / character.GetBaseAI().m_moveMinAngle);
-                    Vector3 moveDir = character.GetVisual().transform.forward * num2;
+                    float angle = Vector3.Angle(dir, character.GetVisual().transform.forward);
+                    float speed = 1f - Mathf.Clamp01(angle / character.GetBaseAI().m_moveMinAngle);
+                    Vector3 moveDir = character.GetVisual().transform.forward * speed;
                     moveDir.y = dir.y;
                     character.SetMoveDir(moveDir);
                     character.SetRun(run);
@@ -310,10 +310,10 @@ namespace MountUp
             private static bool IsLookingTowards(Character character, Vector3 dir, float minAngle)
             {
                 dir.y = 0f;
-                Vector3 vector = character.GetVisual().transform.forward;
-                vector.y = 0f;
-                float num = Vector3.Angle(dir, vector);
-                return num < minAngle;
+                Vector3 forward = character.GetVisual().transform.forward;
+                forward.y = 0f;
+                float angle = Vector3.Angle(dir, forward);
+                return angle < minAngle;
             }
 
             private static void LookTowards(Character character, Vector3 dir)
@@ -349,17 +349,17 @@ namespace MountUp
                     {
                         logger.LogInfo(user.GetHoverName() + " wants to mount " + ___m_character.GetHoverName());
 
-                        GameObject Visual = ___m_character.GetVisual();
+                        GameObject visual = ___m_character.GetVisual();
 
-                        Vector3 vector = new Vector3(0f, 0f, 0f);
-                        string text = "attach_chair";
+                        Vector3 cameraOffset = new Vector3(0f, 0f, 0f);
+                        string animTrigger = "attach_chair";
 
-                        if (Visual.transform.childCount == 0)
+                        if (visual.transform.childCount == 0)
                         {
                             logger.LogWarning("Mount Point structure not constructed correctly - Fail to mount");
                             return true;
                         }
-                        Transform childMountPoint = Visual.transform.GetChild(Visual.transform.childCount - 1);
+                        Transform childMountPoint = visual.transform.GetChild(visual.transform.childCount - 1);
                         if (!childMountPoint.name.Equals("MountPoint"))
                         {
                             logger.LogWarning("Mount Point structure not constructed correctly - Fail to mount");
@@ -368,19 +368,17 @@ namespace MountUp
 
                         // Try and find a passenger mount point, if it exists
                         Transform passengerMountPoint = null;
-                        if (Visual.transform.childCount >= 2)
+                        if (visual.transform.childCount >= 2)
                         {
-                            passengerMountPoint = Visual.transform.GetChild(Visual.transform.childCount - 2);
+                            passengerMountPoint = visual.transform.GetChild(visual.transform.childCount - 2);
                         }
 
                         if (CanMount(user, ___m_character))
                         {
                             logger.LogInfo(user.GetHoverName() + " is mounting " + ___m_character.GetHoverName());
 
-                            Transform transform = childMountPoint.transform;
-
                             isMounted = true;
-                            user.AttachStart(transform, false, false, text, vector);
+                            user.AttachStart(childMountPoint, false, false, animTrigger, cameraOffset);
                             mount = ___m_character;
                             ZDO zdo = ZDOMan.instance.GetZDO(___m_character.GetZDOID());
                             zdo.Set("rider", user.GetZDOID());
@@ -409,13 +407,12 @@ namespace MountUp
                                     return true;
                                 }
 
-                                Transform transform = passengerMountPoint.transform;
                                 isPassenger = true;
                                 mount = ___m_character;
                                 ZDO zdo = ZDOMan.instance.GetZDO(___m_character.GetZDOID());
                                 zdo.Set("passenger", user.GetZDOID());
 
-                                user.AttachStart(transform, false, false, text, vector);
+                                user.AttachStart(passengerMountPoint, false, false, animTrigger, cameraOffset);
                                 return false;
                             }
                             else
@@ -471,10 +468,10 @@ namespace MountUp
 
                 ZDO zdo = ZDOMan.instance.GetZDO(mount.GetZDOID());
                 ZDOID riderID = rider.GetZDOID();
-                ZDOID currentPasseneger = zdo.GetZDOID("passenger");
+                ZDOID currentPassenger = zdo.GetZDOID("passenger");
                 Transform transform2 = mount.transform.GetChild(mount.transform.childCount - 2);
 
-                if (riderID == currentPasseneger || currentPasseneger == ZDOID.None)
+                if (riderID == currentPassenger || currentPassenger == ZDOID.None)
                 {
                     Debug.Log("Same Passenger ID or Current Passenger None");
                     return true;
@@ -482,7 +479,7 @@ namespace MountUp
 
                 foreach (Player player in Player.GetAllPlayers())
                 {
-                    if (player.GetZDOID() == currentPasseneger)
+                    if (player.GetZDOID() == currentPassenger)
                     {
                         logger.LogInfo($"Distance: {Vector3.Distance(player.transform.position, transform2.transform.position)}");
                         if (Vector3.Distance(player.transform.position, transform2.transform.position) > 4f)
@@ -518,29 +515,27 @@ namespace MountUp
                 {
                     ___m_lastHoverInteractTime = Time.time;
 
-                    GameObject Visual = targetPlayer.GetVisual();
-                    Transform child = Visual.transform.GetChild(Visual.transform.childCount - 1);
+                    GameObject visual = targetPlayer.GetVisual();
+                    Transform child = visual.transform.GetChild(visual.transform.childCount - 1);
 
                     if (child.gameObject.name.Equals("MountPoint"))
                     {
-                        Transform t = Visual.transform.GetChild(Visual.transform.childCount - 1);
-                        t.parent = null;
-                        UnityEngine.Object.Destroy(t.gameObject);
+                        child.parent = null;
+                        UnityEngine.Object.Destroy(child.gameObject);
 
                     }
 
                     GameObject mountPoint = new GameObject("MountPoint");
-                    mountPoint.transform.parent = Visual.transform;
+                    mountPoint.transform.parent = visual.transform;
 
                     Vector3 vector = new Vector3(0f, 0.6997871f, -0.2250879f);
-                    mountPoint.transform.rotation = Visual.transform.rotation;
+                    mountPoint.transform.rotation = visual.transform.rotation;
                     mountPoint.transform.localPosition = vector;
 
-                    Transform transform = mountPoint.transform;
                     Vector3 cameraOffset = new Vector3(0f, 0f, 0f);
                     string animTrigger = "attach_chair";
 
-                    __instance.AttachStart(transform, false, false, animTrigger, cameraOffset);
+                    __instance.AttachStart(mountPoint.transform, false, false, animTrigger, cameraOffset);
                 }
             }
         }
@@ -555,7 +550,7 @@ namespace MountUp
             private static void Prefix(float dt, Player __instance)
             {
 
-                if (isMounted && runningMountsUseStamina.Value && __instance.m_run == true)
+                if (isMounted && runningMountsUseStamina.Value && __instance.m_run)
                 {
                     string prefabName = mount.name.Substring(0, mount.name.Length - 7);
                     float staminaMod = 1f;
@@ -648,7 +643,7 @@ namespace MountUp
                 {
                     if (runningMountsUseStamina.Value)
                     {
-                        if (run && !__instance.HaveStamina(0f) && run)
+                        if (run && !__instance.HaveStamina(0f))
                         {
                             Hud.instance.StaminaBarNoStaminaFlash();
                             run = false;
@@ -712,11 +707,10 @@ namespace MountUp
             {
                 if (isMounted)
                 {
-                    var c = __instance.m_collider;
-                    var rb = c.attachedRigidbody;
+                    var collider = __instance.m_collider;
 
-                    c.height = smushHeight;
-                    c.center = smushCenter;
+                    collider.height = smushHeight;
+                    collider.center = smushCenter;
                 }
             }
 
@@ -730,11 +724,10 @@ namespace MountUp
             static float origHeight = 1.85f;
             private static void Prefix(Player __instance)
             {
-                var c = __instance.m_collider;
-                var rb = c.attachedRigidbody;
+                var collider = __instance.m_collider;
 
-                c.height = origHeight;
-                c.center = origCenter;
+                collider.height = origHeight;
+                collider.center = origCenter;
             }
 
         }
