@@ -30,14 +30,11 @@ namespace BetterWards
             }
             // A plain string comparison, so any different tag, older or newer, counts as a new
             // version.
-            if (!(BetterWardsPlugin.newestVersion != "1,5,3"))
+            if (BetterWardsPlugin.newestVersion == "1,5,3")
             {
                 return false;
             }
             return true;
-        }
-        public Settings()
-        {
         }
     }
 }

@@ -32,7 +32,7 @@ namespace BetterWards.PatchClasses
         /// Registers every source key, taking the text from localizations when present and falling
         /// back to the source text otherwise.
         /// </summary>
-        public static void UpdateDictinary()
+        public static void UpdateDictionary()
         {
             string missingWords = "";
             foreach (KeyValuePair<string, string> element in SourceLocalization)
@@ -81,7 +81,7 @@ namespace BetterWards.PatchClasses
             public static void Postfix(Localization __instance, string language)
             {
                 Local.init(language, __instance);
-                Local.UpdateDictinary();
+                Local.UpdateDictionary();
             }
         }
     }

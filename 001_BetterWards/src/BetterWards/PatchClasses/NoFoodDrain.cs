@@ -35,11 +35,10 @@ namespace BetterWards.PatchClasses
         [HarmonyPatch(typeof(Player), "UpdateFood")]
         static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)
         {
-            MethodInfo method;
-            method = typeof(NoFoodDrain).GetMethod("getFoodDrainMod", BindingFlags.Static | BindingFlags.Public);
+            MethodInfo method = typeof(NoFoodDrain).GetMethod("getFoodDrainMod", BindingFlags.Static | BindingFlags.Public);
             List<CodeInstruction> instructionList = instructions.ToList();
 
-            int foodConstrantAdd = 0;
+            int foodConstantAdd = 0;
             int i = 0;
             while (i < instructionList.Count)
             {
@@ -47,10 +46,10 @@ namespace BetterWards.PatchClasses
                 // the lookup goes out of range.
                 if (instructionList[i].opcode == OpCodes.Ldfld && instructionList[i - 1].opcode == OpCodes.Ldfld && instructionList[i - 2].opcode == OpCodes.Ldfld)
                 {
-                    foodConstrantAdd++;
+                    foodConstantAdd++;
                     // Matching depends on the exact IL order of UpdateFood; a game update that
                     // changes field loads shifts which values get scaled.
-                    if (foodConstrantAdd == 2 || foodConstrantAdd == 4)
+                    if (foodConstantAdd == 2 || foodConstantAdd == 4)
                     {
                         instructionList.Insert(i + 2, new CodeInstruction(OpCodes.Call, method));
                         instructionList.Insert(i + 3, new CodeInstruction(OpCodes.Mul));

@@ -12,13 +12,13 @@ namespace BetterWards.PatchClasses
         /// </summary>
         public static ItemDrop GetItem(string name)
         {
-            foreach (GameObject GameObject in ObjectDB.instance.m_items)
+            foreach (GameObject item in ObjectDB.instance.m_items)
             {
-                ItemDrop IDrop = GameObject.GetComponent<ItemDrop>();
+                ItemDrop itemDrop = item.GetComponent<ItemDrop>();
                 // Assumes every registered item has an ItemDrop component.
-                if (IDrop.m_itemData.m_shared.m_name == name)
+                if (itemDrop.m_itemData.m_shared.m_name == name)
                 {
-                    return IDrop;
+                    return itemDrop;
                 }
             }
             return null;

@@ -38,10 +38,6 @@ namespace BetterWards.PatchClasses
             Debug.LogWarning($"GetSelectedPiece changed to <color=yellow>{__result.name}</color>");
         }
 
-        public PlaceWard()
-        {
-        }
-
         [HarmonyPatch(typeof(Piece), "Awake")]
         public static class OverwritePieceResourcesOnAwake
         {
@@ -62,19 +58,19 @@ namespace BetterWards.PatchClasses
             [HarmonyPrefix]
             static void Prefix(ref ZNet __instance)
             {
-                long peersChraracterID = Game.instance.m_playerProfile.m_playerID;
+                long playerID = Game.instance.m_playerProfile.m_playerID;
                 int playerWards = 0;
                 // Prefab and key hashes use the game's stable hash so they match values stored in
                 // ZDOs across sessions.
-                int number = "piece_ward".GetStableHashCode();
-                int tempString = "wardedAreaSetting".GetStableHashCode();
-                foreach (ZDO m_Zdo in ZDOMan.instance.m_objectsByID.Values)
+                int wardPrefab = "piece_ward".GetStableHashCode();
+                int ownerKey = "wardedAreaSetting".GetStableHashCode();
+                foreach (ZDO zdo in ZDOMan.instance.m_objectsByID.Values)
                 {
-                    if (m_Zdo.m_prefab != number)
+                    if (zdo.m_prefab != wardPrefab)
                     {
                         continue;
                     }
-                    if (m_Zdo.GetLong(tempString, 0L) != peersChraracterID)
+                    if (zdo.GetLong(ownerKey, 0L) != playerID)
                     {
                         continue;
                     }

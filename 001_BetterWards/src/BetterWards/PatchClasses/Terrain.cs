@@ -40,15 +40,15 @@ namespace BetterWards.PatchClasses
 		/// <summary>
 		/// True while the static instance has not been assigned.
 		/// </summary>
-		internal static bool checkerTerrain()
+		internal static bool IsNull()
 		{
 			return instance == null;
 		}
 
 		/// <summary>
-		/// May return null, so callers should test checkerTerrain first.
+		/// May return null, so callers should test IsNull first.
 		/// </summary>
-		internal static Terrain getterTerrain()
+		internal static Terrain Instance()
 		{
 			return instance;
 		}

@@ -18,11 +18,11 @@ namespace BetterWards.PatchClasses
         /// </summary>
         public static void UpdatePiece(Piece piece)
         {
-            var PieceOverrides = CostConfig.Current.PieceOverrides;
+            var pieceOverrides = CostConfig.Current.PieceOverrides;
 
-            for (int i = 0; i < PieceOverrides.Length; i++)
+            for (int i = 0; i < pieceOverrides.Length; i++)
             {
-                var pieceOverride = PieceOverrides[i];
+                var pieceOverride = pieceOverrides[i];
 
                 if (piece.m_name != pieceOverride.Name)
                     continue;
@@ -57,10 +57,9 @@ namespace BetterWards.PatchClasses
 
             List<Piece.Requirement> returnValue = new List<Piece.Requirement>();
 
-            Piece.Requirement[] requirementArray = originalReqs;
-            for (int i = 0; i < requirementArray.Length; i++)
+            for (int i = 0; i < originalReqs.Length; i++)
             {
-                Piece.Requirement requirement = requirementArray[i];
+                Piece.Requirement requirement = originalReqs[i];
                 bool removed = false;
                 foreach (var overrideReq in overrideReqs)
                 {

@@ -30,12 +30,10 @@ namespace BetterWards.Server
         {
             if (ZNet.instance.GetPeer(sender) != null)
             {
-                ZPackage zPackage = new ZPackage();
-                string debugTime = BetterWards.ConfigSync.Config.m_debugTime;
-                zPackage.Write(debugTime);
-                ZPackage _zPackage = new ZPackage();
-                string debugEnv = BetterWards.ConfigSync.Config.m_debugEnv;
-                _zPackage.Write(debugEnv);
+                ZPackage timePackage = new ZPackage();
+                timePackage.Write(BetterWards.ConfigSync.Config.m_debugTime);
+                ZPackage envPackage = new ZPackage();
+                envPackage.Write(BetterWards.ConfigSync.Config.m_debugEnv);
                 Debug.LogError("BetterWards: A client with different debug environment variables tried to connect to the server. For a correct sync all debug env variables need to match!");
                 // The packages built above are never sent; the admin reply always carries a fresh
                 // empty package.
@@ -45,11 +43,11 @@ namespace BetterWards.Server
                 });
                 return;
             }
-            ZPackage zPackage2 = new ZPackage();
-            zPackage2.Write("BetterWards");
+            ZPackage modPackage = new ZPackage();
+            modPackage.Write("BetterWards");
             ZRoutedRpc.instance.InvokeRoutedRPC(sender, BetterWards.ConfigSync.RPC_EventSync, new object[]
             {
-                zPackage2
+                modPackage
             });
         }
         public static void RPC_EventAdminSync(long sender, ZPackage pkg)
@@ -61,9 +59,6 @@ namespace BetterWards.Server
         public static void RPC_EventSync(long sender, ZPackage pkg)
         {
             BetterWards.ConfigSync.Config.UnpackWardSyncData(pkg);
-        }
-        public ServerAdminSystem()
-        {
         }
     }
 }
