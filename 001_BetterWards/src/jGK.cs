@@ -1,13 +1,7 @@
 internal sealed class jGK
 {
     /// <summary>
-    /// Static field of the class's own type. It is the last argument of the first check in the
-    /// terrain prefix.
+    /// Static field of the class's own type. It holds null until assigned.
     /// </summary>
     internal static jGK TGb;
-
-    internal static bool yG(UnityEngine.Vector3 position, bool flash, jGK self)
-    {
-        return PrivateArea.CheckInPrivateArea(position, flash);
-    }
 }

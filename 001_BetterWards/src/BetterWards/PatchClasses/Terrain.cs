@@ -22,12 +22,12 @@ namespace BetterWards.PatchClasses
 				return true;
 			}
 			// When this check is false, the original runs and no warning is shown.
-			if (!jGK.yG(oG5.yG(MGA.yG(Player.m_localPlayer, MGA.cGp), oG5.cGW), false, jGK.TGb))
+			if (!PrivateArea.CheckInPrivateArea(Player.m_localPlayer.transform.position, false))
 			{
 				return true;
 			}
 			// When this check passes, the original runs and the ground is reshaped.
-			if (zGF.yG(Ga.yG(Player.m_localPlayer, Ga.dG2), oG5.yG(MGA.yG(Player.m_localPlayer, MGA.cGp), oG5.cGW), 0f, true, zGF.NGU))
+			if (zGF.yG(Player.m_localPlayer.GetPlayerID(), Player.m_localPlayer.transform.position, 0f, true, zGF.NGU))
 			{
 				return true;
 			}
