@@ -1,5 +1,5 @@
 // Loads both plug-ins as the mod loader does and plays one short session in which the game calls the
-// patched methods, printing what each job did. The config files are read from the folder given as
+// patched methods, printing what each step did. The config files are read from the folder given as
 // the first argument (default: example/config); the plug-ins' own log goes to the error stream.
 using System;
 using System.IO;

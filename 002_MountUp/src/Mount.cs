@@ -134,9 +134,9 @@ namespace MountUp
         {
             private static void Postfix()
             {
-                ZRoutedRpc.instance.Register<ZDOID, Vector3, bool>("MountControl", new System.Action<long, ZDOID, Vector3, bool>(Tameable_Awake_Patch.RPC_MountControl));
-                ZRoutedRpc.instance.Register<ZDOID>("Mount", new System.Action<long, ZDOID>(Tameable_Awake_Patch.RPC_Mount));
-                ZRoutedRpc.instance.Register<ZDOID>("Unmount", new System.Action<long, ZDOID>(Tameable_Awake_Patch.RPC_Unmount));
+                ZRoutedRpc.instance.Register<ZDOID, Vector3, bool>("MountControl", Tameable_Awake_Patch.RPC_MountControl);
+                ZRoutedRpc.instance.Register<ZDOID>("Mount", Tameable_Awake_Patch.RPC_Mount);
+                ZRoutedRpc.instance.Register<ZDOID>("Unmount", Tameable_Awake_Patch.RPC_Unmount);
             }
         }
 
